@@ -119,6 +119,6 @@ namespace ParametersManager.Valorizations.Files
 
         public abstract byte[] EncodeContent(IFileContent fileToEncode);
         public abstract bool CanWriteData(IFileContent fileToWriteOn, byte[] fileData);
-        public abstract void WriteInFile(IFileContent fileToEncode, byte[] fileData);
+        public abstract void WriteInFile(IFileContent fileToWriteOn, byte[] fileData);
     }
 }

@@ -103,9 +103,9 @@ namespace PersonalisationMyMenuEncoders
             return result;
         }
 
-        public override void WriteInFile(IFileContent fileToEncode, byte[] fileData)
+        public override void WriteInFile(IFileContent fileToWriteOn, byte[] fileData)
         {
-            IList<FileContentElement> content = fileToEncode.GetContent();
+            IList<FileContentElement> content = fileToWriteOn.GetContent();
             int pos = 0;
             foreach (FileContentElement current in content)
             {
@@ -117,10 +117,10 @@ namespace PersonalisationMyMenuEncoders
                 attribute.ChangeFromString(this, fileData[pos].ToString());
                 pos += 2;
             }
-            Trace(fileToEncode, fileData);
+            Trace(fileToWriteOn, fileData);
 
             PersonalisationHMIDataManager pMgr = new PersonalisationHMIDataManager(kernel);
-            if (fileToEncode.GetName().Length != 0 && fileToEncode.GetName()[fileToEncode.GetName().Length - 1] == '0')
+            if (fileToWriteOn.GetName().Length != 0 && fileToWriteOn.GetName()[fileToWriteOn.GetName().Length - 1] == '0')
             {
                 pMgr.FieldParamListFromMyMenuList();
             }
