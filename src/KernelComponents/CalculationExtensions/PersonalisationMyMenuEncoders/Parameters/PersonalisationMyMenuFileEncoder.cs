@@ -37,8 +37,7 @@ namespace PersonalisationMyMenuEncoders
                 bool written = false;
                 if (attribute.AsString().Length != 0)
                 {
-                    byte b = 255;
-                    byte.TryParse(attribute.AsString(), out b);
+                    byte.TryParse(attribute.AsString(), out byte b);
                     if (b != 255)
                     {
                         data[pos] = b;
